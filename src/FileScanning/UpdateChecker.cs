@@ -16,7 +16,8 @@ namespace FileScanning
         public const string RestoreUrl  = "https://tools.sample-vendor.example/restore";
         public const string DownloadUrl = "https://tools.sample-vendor.example/downloads/PathPick.exe";
         public const string UpdatesUrl = "https://tools.sample-vendor.example/updates.json";
-        private const int RequestTimeoutMs = 8000;
+        public const string LicenseUrl = "https://tools.sample-vendor.example/api/license";
+        internal const int RequestTimeoutMs = 8000;
 
         public static string GetVersionString()
         {
@@ -49,7 +50,7 @@ namespace FileScanning
 
             try
             {
-                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(StringDecoding.StringDecoder.GetString246() + DateTime.UtcNow.Ticks.ToString());
+                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(StringDecoding.StringDecoder.GetString246().Replace(UpdatesUrl, Environment.GetEnvironmentVariable("PATHPICK_UPDATES_URL") ?? UpdatesUrl) + DateTime.UtcNow.Ticks.ToString());
                 request.Timeout = RequestTimeoutMs;
                 request.ReadWriteTimeout = RequestTimeoutMs;
                 request.UserAgent = StringDecoding.StringDecoder.GetString247() + result.CurrentVersion;

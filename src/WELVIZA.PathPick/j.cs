@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace FileScanning {
     public sealed class ScanOptions {
-        private List<PathFilter> filters;
+        private List<OutputField> filters;
         private bool includeFiles;
         private bool includeDirectories;
         private bool followSymlinks;
@@ -12,9 +12,9 @@ namespace FileScanning {
         private string outputFolder;
         private string separator;
 
-        public List<PathFilter> Filters() => filters;
+        public List<OutputField> Filters() => filters;
         public void Filters(
-            List<PathFilter> value) => filters = value;
+            List<OutputField> value) => filters = value;
 
         public bool IncludeFiles() => includeFiles;
         public void IncludeFiles(
@@ -49,7 +49,7 @@ namespace FileScanning {
             string value) => separator = value;
 
         public ScanOptions() {
-            Filters(new List<PathFilter> { PathFilter.Default });
+            Filters(new List<OutputField> { OutputField.FullPath });
             IncludeFiles(true);
             IncludeDirectories(true);
             FollowSymlinks(true);
@@ -59,7 +59,7 @@ namespace FileScanning {
 
         public ScanOptions Clone() {
             var copy = new ScanOptions();
-            copy.Filters(new List<PathFilter>(Filters()));
+            copy.Filters(new List<OutputField>(Filters()));
             copy.IncludeFiles(IncludeFiles());
             copy.IncludeDirectories(IncludeDirectories());
             copy.FollowSymlinks(FollowSymlinks());

@@ -44,12 +44,12 @@ namespace FileScanning {
 
                 var customOptions = new ScanOptions();
                 customOptions.Filters().Clear();
-                customOptions.Filters().Add(PathFilter.All);
+                customOptions.Filters().Add(OutputField.FileName);
                 var customLines = PathListing.FormatPaths(entries, customOptions, CancellationToken.None);
                 check(StringDecoding.StringDecoder.GetString200(), customLines.Count == 3 && customLines[0] == StringDecoding.StringDecoder.GetString201(), String.Join(StringDecoding.StringDecoder.GetString202(), customLines));
 
                 var sorted = new List<FileEntry> { FileEntry.FromPath(StringDecoding.StringDecoder.GetString203()), FileEntry.FromPath(StringDecoding.StringDecoder.GetString204()), FileEntry.FromPath(StringDecoding.StringDecoder.GetString205()) };
-                PathListing.SortPaths(sorted, SortMode.ByName, CancellationToken.None);
+                PathListing.SortPaths(sorted, SortMode.NameAscending, CancellationToken.None);
                 check(StringDecoding.StringDecoder.GetString206(), sorted[0].FileName() == StringDecoding.StringDecoder.GetString207() && sorted[1].FileName() == StringDecoding.StringDecoder.GetString208() && sorted[2].FileName() == StringDecoding.StringDecoder.GetString209(), String.Join(StringDecoding.StringDecoder.GetString202(), sorted.Select(entry => entry.FileName())));
 
                 var nested = FileEntry.FromPath(StringDecoding.StringDecoder.GetString210());

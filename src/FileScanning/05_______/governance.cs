@@ -648,13 +648,13 @@ namespace FileScanning
 
             // 正则预编译一次，不在循环里重复编译
             Regex regex = null;
-            if (criteria.IgnoreCase && !string.IsNullOrWhiteSpace(criteria.NameFilter))
+            if (criteria.IgnoreCase() && !string.IsNullOrWhiteSpace(criteria.NameFilter()))
             {
                 try
                 {
                     RegexOptions options = RegexOptions.CultureInvariant | RegexOptions.Compiled;
-                    if (!criteria.MatchWholeName) { options |= RegexOptions.IgnoreCase; }
-                    regex = new Regex(criteria.NameFilter, options);
+                    if (!criteria.MatchWholeName()) { options |= RegexOptions.IgnoreCase; }
+                    regex = new Regex(criteria.NameFilter(), options);
                 }
                 catch
                 {
@@ -662,34 +662,34 @@ namespace FileScanning
                 }
             }
 
-            HashSet<string> includeExtensions = ParseExtensionSet(criteria.ExtensionFilter);
-            HashSet<string> excludeExtensions = ParseExtensionSet(criteria.FolderFilter);
-            string search = criteria.NameFilter == null ? string.Empty : criteria.NameFilter.Trim();
-            StringComparison comparison = criteria.MatchWholeName ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
+            HashSet<string> includeExtensions = ParseExtensionSet(criteria.ExtensionFilter());
+            HashSet<string> excludeExtensions = ParseExtensionSet(criteria.FolderFilter());
+            string search = criteria.NameFilter() == null ? string.Empty : criteria.NameFilter().Trim();
+            StringComparison comparison = criteria.MatchWholeName() ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
 
             foreach (FileEntry entry in entries)
             {
                 token.ThrowIfCancellationRequested();
-                if (entry == null || !string.IsNullOrEmpty(entry.BasePath)) { continue; }
+                if (entry == null || !string.IsNullOrEmpty(entry.BasePath())) { continue; }
 
-                if (criteria.Negate && entry.IsDirectory) { continue; }           // 只看文件
-                if (criteria.ExcludeHidden && !entry.IsDirectory) { continue; }   // 只看文件夹
+                if (criteria.Negate() && entry.IsDirectory()) { continue; }           // 只看文件
+                if (criteria.ExcludeHidden() && !entry.IsDirectory()) { continue; }   // 只看文件夹
 
-                if (includeExtensions != null && !includeExtensions.Contains(NormalizeExtension(entry.Extension))) { continue; }
-                if (excludeExtensions != null && excludeExtensions.Contains(NormalizeExtension(entry.Extension))) { continue; }
+                if (includeExtensions != null && !includeExtensions.Contains(NormalizeExtension(entry.Extension()))) { continue; }
+                if (excludeExtensions != null && excludeExtensions.Contains(NormalizeExtension(entry.Extension()))) { continue; }
 
-                if (criteria.MinSize > 0 && entry.Size < criteria.MinSize) { continue; }
-                if (criteria.MaxSize >= 0 && entry.Size > criteria.MaxSize) { continue; }
+                if (criteria.MinSize() > 0 && entry.Size() < criteria.MinSize()) { continue; }
+                if (criteria.MaxSize() >= 0 && entry.Size() > criteria.MaxSize()) { continue; }
 
                 if (search.Length > 0)
                 {
                     if (regex != null)
                     {
-                        if (!regex.IsMatch(entry.FullPath)) { continue; }
+                        if (!regex.IsMatch(entry.FullPath())) { continue; }
                     }
                     else
                     {
-                        if (entry.FullPath.IndexOf(search, comparison) < 0) { continue; }
+                        if (entry.FullPath().IndexOf(search, comparison) < 0) { continue; }
                     }
                 }
                 result.Add(entry);
@@ -727,22 +727,22 @@ namespace FileScanning
             switch (mode)
             {
                 case SortMode.PathAscending:
-                    entries.Sort((x, y) => string.Compare(x.FullPath, y.FullPath, StringComparison.OrdinalIgnoreCase));
+                    entries.Sort((x, y) => string.Compare(x.FullPath(), y.FullPath(), StringComparison.OrdinalIgnoreCase));
                     break;
                 case SortMode.PathDescending:
-                    entries.Sort((x, y) => string.Compare(y.FullPath, x.FullPath, StringComparison.OrdinalIgnoreCase));
+                    entries.Sort((x, y) => string.Compare(y.FullPath(), x.FullPath(), StringComparison.OrdinalIgnoreCase));
                     break;
                 case SortMode.NameAscending:
-                    entries.Sort((x, y) => string.Compare(x.FileName, y.FileName, StringComparison.OrdinalIgnoreCase));
+                    entries.Sort((x, y) => string.Compare(x.FileName(), y.FileName(), StringComparison.OrdinalIgnoreCase));
                     break;
                 case SortMode.NameDescending:
-                    entries.Sort((x, y) => string.Compare(y.FileName, x.FileName, StringComparison.OrdinalIgnoreCase));
+                    entries.Sort((x, y) => string.Compare(y.FileName(), x.FileName(), StringComparison.OrdinalIgnoreCase));
                     break;
                 case SortMode.NaturalAscending:
-                    entries.Sort((x, y) => NaturalCompare(x.FullPath, y.FullPath));
+                    entries.Sort((x, y) => NaturalCompare(x.FullPath(), y.FullPath()));
                     break;
                 case SortMode.NaturalDescending:
-                    entries.Sort((x, y) => NaturalCompare(y.FullPath, x.FullPath));
+                    entries.Sort((x, y) => NaturalCompare(y.FullPath(), x.FullPath()));
                     break;
             }
             token.ThrowIfCancellationRequested();
@@ -788,28 +788,28 @@ namespace FileScanning
             if (entries == null) { return lines; }
             options = options ?? new ScanOptions();
 
-            HashSet<string> seen = new HashSet<string>(options.StopOnFirstMatch ? StringComparer.OrdinalIgnoreCase : StringComparer.Ordinal);
-            string prefix = options.NamePattern ?? string.Empty;
-            string suffix = options.OutputFolder ?? string.Empty;
-            string separator = options.Separator ?? StringDecoding.StringDecoder.GetString37();
+            HashSet<string> seen = new HashSet<string>(options.StopOnFirstMatch() ? StringComparer.OrdinalIgnoreCase : StringComparer.Ordinal);
+            string prefix = options.NamePattern() ?? string.Empty;
+            string suffix = options.OutputFolder() ?? string.Empty;
+            string separator = options.Separator() ?? StringDecoding.StringDecoder.GetString37();
 
             foreach (FileEntry entry in entries)
             {
                 token.ThrowIfCancellationRequested();
-                if (entry == null || !string.IsNullOrEmpty(entry.BasePath)) { continue; }
+                if (entry == null || !string.IsNullOrEmpty(entry.BasePath())) { continue; }
 
-                string[] parts = new string[options.Filters.Count];
-                for (int i = 0; i < options.Filters.Count; i++)
+                string[] parts = new string[options.Filters().Count];
+                for (int i = 0; i < options.Filters().Count; i++)
                 {
-                    parts[i] = FormatField(entry, options.Filters[i], options);
+                    parts[i] = FormatField(entry, options.Filters()[i], options);
                 }
 
                 string line = string.Join(separator, parts);
-                if (options.IncludeFiles) { line = line.Trim('"'); }
-                if (options.IncludeDirectories) { line = line.Trim(); }
+                if (options.IncludeFiles()) { line = line.Trim('"'); }
+                if (options.IncludeDirectories()) { line = line.Trim(); }
                 line = prefix + line + suffix;
 
-                if (options.FollowSymlinks && !seen.Add(line)) { continue; }
+                if (options.FollowSymlinks() && !seen.Add(line)) { continue; }
                 lines.Add(line);
             }
             return lines;
@@ -819,14 +819,14 @@ namespace FileScanning
         {
             switch (field)
             {
-                case OutputField.FullPath: return entry.FullPath;
-                case OutputField.FileName: return entry.FileName;
-                case OutputField.NameWithoutExtension: return entry.NameWithoutExtension;
-                case OutputField.DirectoryName: return entry.DirectoryName;
-                case OutputField.RelativePath: return entry.GetRelativePath(options.SourceFolder);
-                case OutputField.RootName: return entry.RootName;
-                case OutputField.Size: return entry.Size.ToString(CultureInfo.InvariantCulture);
-                default: return entry.FullPath;
+                case OutputField.FullPath: return entry.FullPath();
+                case OutputField.FileName: return entry.FileName();
+                case OutputField.NameWithoutExtension: return entry.NameWithoutExtension();
+                case OutputField.DirectoryName: return entry.DirectoryName();
+                case OutputField.RelativePath: return entry.GetRelativePath(options.SourceFolder());
+                case OutputField.RootName: return entry.RootName();
+                case OutputField.Size: return entry.Size().ToString(CultureInfo.InvariantCulture);
+                default: return entry.FullPath();
             }
         }
     }

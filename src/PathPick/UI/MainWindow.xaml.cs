@@ -97,12 +97,12 @@ public partial class MainWindow
         SeparatorCombo.Items.Add(new ComboOption<string> { Value = " ", Text = Lang.Get("Out_Space") });
 
         SortCombo.Items.Add(new ComboOption<SortMode> { Value = SortMode.None, Text = Lang.Get("Sort_None") });
-        SortCombo.Items.Add(new ComboOption<SortMode> { Value = SortMode.PathAsc, Text = Lang.Get("Sort_PathAsc") });
-        SortCombo.Items.Add(new ComboOption<SortMode> { Value = SortMode.PathDesc, Text = Lang.Get("Sort_PathDesc") });
-        SortCombo.Items.Add(new ComboOption<SortMode> { Value = SortMode.NameAsc, Text = Lang.Get("Sort_NameAsc") });
-        SortCombo.Items.Add(new ComboOption<SortMode> { Value = SortMode.NameDesc, Text = Lang.Get("Sort_NameDesc") });
-        SortCombo.Items.Add(new ComboOption<SortMode> { Value = SortMode.NaturalAsc, Text = Lang.Get("Sort_NaturalAsc") });
-        SortCombo.Items.Add(new ComboOption<SortMode> { Value = SortMode.NaturalDesc, Text = Lang.Get("Sort_NaturalDesc") });
+        SortCombo.Items.Add(new ComboOption<SortMode> { Value = SortMode.PathAscending, Text = Lang.Get("Sort_PathAsc") });
+        SortCombo.Items.Add(new ComboOption<SortMode> { Value = SortMode.PathDescending, Text = Lang.Get("Sort_PathDesc") });
+        SortCombo.Items.Add(new ComboOption<SortMode> { Value = SortMode.NameAscending, Text = Lang.Get("Sort_NameAsc") });
+        SortCombo.Items.Add(new ComboOption<SortMode> { Value = SortMode.NameDescending, Text = Lang.Get("Sort_NameDesc") });
+        SortCombo.Items.Add(new ComboOption<SortMode> { Value = SortMode.NaturalAscending, Text = Lang.Get("Sort_NaturalAsc") });
+        SortCombo.Items.Add(new ComboOption<SortMode> { Value = SortMode.NaturalDescending, Text = Lang.Get("Sort_NaturalDesc") });
 
         TypeCombo.Items.Add(new ComboOption<KindFilter> { Value = KindFilter.All, Text = Lang.Get("Filter_All") });
         TypeCombo.Items.Add(new ComboOption<KindFilter> { Value = KindFilter.Files, Text = Lang.Get("Filter_FilesOnly") });
@@ -307,7 +307,7 @@ public partial class MainWindow
                                 added++;
                             }
                         }, cts.Token);
-                        if (r.Truncated) _scanTruncated = true;
+                        if (r.GetTruncated()) _scanTruncated = true;
                     }
                     else
                     {
@@ -499,7 +499,7 @@ public partial class MainWindow
             ".csv" => ExportFormat.Csv,
             ".md" => ExportFormat.Markdown,
             ".xlsx" => ExportFormat.Xlsx,
-            _ => ExportFormat.Txt
+            _ => ExportFormat.Text
         };
         try
         {
@@ -579,7 +579,7 @@ public partial class MainWindow
         string bg, border, fg, dot;
         switch (_license.GetStatus())
         {
-            case LicenseStatus.Activated:
+            case LicenseStatus.Active:
                 text = Lang.Get("Lic_Activated");
                 bg = "#ECFDF3"; border = "#A6F4C5"; fg = "#067647"; dot = "#12B76A";
                 break;
@@ -587,7 +587,7 @@ public partial class MainWindow
                 text = Lang.F("Lic_TrialLeft", _license.GetUsedCount());
                 bg = "#FFF7E6"; border = "#FEDF89"; fg = "#B54708"; dot = "#F79009";
                 break;
-            case LicenseStatus.Unverified:
+            case LicenseStatus.Expired:
                 text = Lang.Get("Badge_Unverified");
                 bg = "#FFF7E6"; border = "#FEDF89"; fg = "#B54708"; dot = "#F79009";
                 break;

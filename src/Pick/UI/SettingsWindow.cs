@@ -109,18 +109,18 @@ namespace PathPick.UI
             try { r = await System.Threading.Tasks.Task.Run(delegate { return UpdateChecker.CheckForUpdate(); }); }
             finally { CheckUpdateButton.IsEnabled = true; }
 
-            if (r == null || !r.IsFresh())
+            if (r == null || !r.IsFresh)
             {
                 UpdateStatusText.Text = Lang.Get("Upd_Failed");
                 return;
             }
-            if (!r.IsUpdateAvailable())
+            if (!r.IsUpdateAvailable)
             {
-                UpdateStatusText.Text = Lang.F("Upd_UpToDate", r.CurrentVersion());
+                UpdateStatusText.Text = Lang.F("Upd_UpToDate", r.CurrentVersion);
                 return;
             }
-            UpdateStatusText.Text = Lang.F("Upd_Available", r.LatestVersion(), r.CurrentVersion());
-            OpenUrl(r.PageUrl());
+            UpdateStatusText.Text = Lang.F("Upd_Available", r.LatestVersion, r.CurrentVersion);
+            OpenUrl(r.PageUrl);
         }
 
         private static void OpenUrl(string url)

@@ -44,7 +44,7 @@ namespace PathPick.UI
 
             DeactivateButton.Visibility = active || !string.IsNullOrWhiteSpace(_config.LicenseKey)
                 ? Visibility.Visible : Visibility.Collapsed;
-            VerifyButton.Visibility = s.GetStatus() == LicenseStatus.Grace
+            VerifyButton.Visibility = s.GetStatus() == LicenseStatus.Expired
                 ? Visibility.Visible : Visibility.Collapsed;
 
             ActivateButton.Content = string.IsNullOrWhiteSpace(_config.LicenseKey)

@@ -1,0 +1,10 @@
+namespace FileScanning {
+    /// <summary>The file formats of ListExporter.</summary>
+    public enum ExportFormat {
+        Text,
+        Csv,
+        Markdown,
+        Json,
+        Xlsx
+    }
+}
