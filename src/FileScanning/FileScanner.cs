@@ -56,8 +56,7 @@ namespace FileScanning {
             return result;
         }
 
-        /// <summary>Returns false once the item limit stops the scan.</summary>
-        private static bool ScanFolder(
+        private static void ScanFolder(
             string folder,
             int depth,
             ScanOptions options,
@@ -69,15 +68,15 @@ namespace FileScanning {
                 files = Directory.GetFiles(folder);
                 folders = Directory.GetDirectories(folder);
             } catch (UnauthorizedAccessException) {
-                return true;
+                return;
             } catch (IOException) {
-                return true;
+                return;
             }
 
             if (options.IncludeFiles()) {
                 foreach (var file in files) {
                     if (!Report(file, false, options, onItem, token, result))
-                        return false;
+                        return;
                     result.fileCount++;
                 }
             }
@@ -85,12 +84,12 @@ namespace FileScanning {
             bool descend = options.Recurse() && (options.MaxDepth() < 0 || depth < options.MaxDepth());
             foreach (var sub in folders) {
                 if (options.IncludeFolders() && !Report(sub, true, options, onItem, token, result))
-                    return false;
-                if (descend && !ScanFolder(sub, depth + 1, options, onItem, token, result))
-                    return false;
+                    return;
+                if (descend)
+                    ScanFolder(sub, depth + 1, options, onItem, token, result);
+                if (result.truncated)
+                    return;
             }
-
-            return true;
         }
 
         private static bool Report(
