@@ -13,7 +13,7 @@ namespace FileScanning {
             IList<string> lines,
             ExportFormat format) {
             if (format == ExportFormat.Json)
-                return new JavaScriptSerializer().Serialize(lines);
+                return new JavaScriptSerializer { MaxJsonLength = int.MaxValue }.Serialize(lines);
 
             var builder = new StringBuilder();
             foreach (var line in lines) {

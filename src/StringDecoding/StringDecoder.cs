@@ -70,8 +70,8 @@ namespace StringDecoding {
         public static string GetString167() => @"\";
         public static string GetString168() => @"\\.\";
         public static string GetString169() => ".";
-        // PathListing.ExtractPaths: a line that holds one path and nothing else.
-        public static string GetString170() => @"(?m)^[ \t]*(?<path>[^\r\n]+?)[ \t]*\r?$";
+        // PathListing.ExtractPaths: a line that holds one path and nothing else (no quote, angle bracket, pipe or second path).
+        public static string GetString170() => @"(?m)^[ \t]*(?<path>(?:(?!\s+(?:[A-Za-z]:[\\/]|\\\\))[^""“”<>|\r\n])+?)[ \t]*\r?$";
         // PathListing.ExtractPaths: a path between straight or curly double quotes.
         public static string GetString171() => @"[""“](?<path>[^""“”\r\n]+)[""”]";
         // PathListing.CleanPath: where a path ends in a list: a list word, "; ", a tab or a run of spaces.

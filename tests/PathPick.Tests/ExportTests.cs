@@ -59,6 +59,9 @@ namespace PathPick.Tests
             Assert.Contains(@"C:\\say \""hi\"".txt", json);
             Assert.Equal(lines, new JavaScriptSerializer().Deserialize<List<string>>(json));
             Assert.Equal(Lines, new JavaScriptSerializer().Deserialize<List<string>>(File.ReadAllText(Export(ExportFormat.Json, ".json"))));
+            // A long list (over the serializer's default 2M characters) is written whole.
+            var many = Enumerable.Range(0, 50000).Select(i => @"C:\Users\someone\Documents\Projects\file" + i + ".txt").ToList();
+            Assert.EndsWith(@"file49999.txt""]", ListExporter.BuildText(many, ExportFormat.Json));
         }
     }
 }

@@ -30,6 +30,9 @@ namespace PathPick.Tests
                 "Logs: C:\\Temp\\app log.txt and D:/Data/report.csv; see \"\\\\server\\share\\docs\\spec.md\" or E:\\tmp\\*.log");
             Assert.Equal(new[] { @"C:\Temp\app log.txt", @"D:\Data\report.csv", @"\\server\share\docs\spec.md" },
                 found.Select(e => e.FullPath()));
+            // A line with a second path or a quoted note is not taken whole as one path.
+            Assert.Equal(new[] { @"C:\a.txt", @"D:\b.txt" }, PathListing.ExtractPaths("C:\\a.txt, D:\\b.txt").Select(e => e.FullPath()));
+            Assert.Equal(new[] { @"C:\foo\bar.txt" }, PathListing.ExtractPaths("C:\\foo\\bar.txt \"note\"").Select(e => e.FullPath()));
         }
 
         [Fact]

@@ -326,6 +326,7 @@ public partial class MainWindow
             bool canceled = cts.IsCancellationRequested;
             Dispatcher.Invoke(() =>
             {
+                if (!ReferenceEquals(cts, _scanCts)) return; // 已被新的扫描取代：计时器与取消按钮归新的那次
                 _scanFlush.Stop();
                 FlushRows();
                 CancelButton.Visibility = Visibility.Collapsed;
