@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using System.Globalization;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
@@ -10,39 +9,6 @@ using FileScanning;
 
 namespace PathPick.UI
 {
-    /// <summary>RowItem：列表行的显示包装。</summary>
-    public sealed class RowItem
-    {
-        public FileEntry Item { get; private set; }
-        public string FullPath { get { return Item.FullPath(); } }
-        public string KindText { get; private set; }
-        public string SizeText { get; private set; }
-
-        public RowItem(FileEntry item)
-        {
-            Item = item;
-            KindText = item.IsDirectory() ? Lang.Get("Kind_Folder") : Lang.Get("Kind_File");
-            SizeText = (item.IsDirectory() || item.Size() <= 0) ? string.Empty : FormatSize(item.Size());
-        }
-
-        private static string FormatSize(long bytes)
-        {
-            if (bytes < 1024) return bytes + " B";
-            if (bytes < 1024 * 1024) return (bytes / 1024.0).ToString("0.#", CultureInfo.InvariantCulture) + " KB";
-            if (bytes < 1024L * 1024 * 1024) return (bytes / 1024.0 / 1024.0).ToString("0.#", CultureInfo.InvariantCulture) + " MB";
-            return (bytes / 1024.0 / 1024.0 / 1024.0).ToString("0.#", CultureInfo.InvariantCulture) + " GB";
-        }
-    }
-
-    /// <summary>ComboOption：下拉框选项，显示 Text，保存 Value。</summary>
-    public sealed class ComboOption<T>
-    {
-        public T Value { get; set; }
-        public string Text { get; set; }
-
-        public override string ToString() { return Text; }
-    }
-
     /// <summary>设置窗口：语言切换 + 许可证 + 版本/更新。语言切换会持久化并记录到 LanguageChanged。</summary>
     public partial class SettingsWindow : Window
     {
