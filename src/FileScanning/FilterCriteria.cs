@@ -1,42 +1,42 @@
 namespace FileScanning {
     public sealed class FilterCriteria {
-        private string nameFilter;
-        private bool ignoreCase;
-        private bool matchWholeName;
-        private string extensionFilter;
-        private string folderFilter;
-        private bool negate;
-        private bool excludeHidden;
+        private string keyword;
+        private bool regexMode;
+        private bool matchCase;
+        private string extensionWhitelist;
+        private string extensionBlacklist;
+        private bool filesOnly;
+        private bool foldersOnly;
         private long minSize;
         private long maxSize;
 
-        public string NameFilter() => nameFilter;
-        public void NameFilter(
-            string value) => nameFilter = value;
+        public string Keyword() => keyword;
+        public void Keyword(
+            string value) => keyword = value;
 
-        public bool IgnoreCase() => ignoreCase;
-        public void IgnoreCase(
-            bool value) => ignoreCase = value;
+        public bool RegexMode() => regexMode;
+        public void RegexMode(
+            bool value) => regexMode = value;
 
-        public bool MatchWholeName() => matchWholeName;
-        public void MatchWholeName(
-            bool value) => matchWholeName = value;
+        public bool MatchCase() => matchCase;
+        public void MatchCase(
+            bool value) => matchCase = value;
 
-        public string ExtensionFilter() => extensionFilter;
-        public void ExtensionFilter(
-            string value) => extensionFilter = value;
+        public string ExtensionWhitelist() => extensionWhitelist;
+        public void ExtensionWhitelist(
+            string value) => extensionWhitelist = value;
 
-        public string FolderFilter() => folderFilter;
-        public void FolderFilter(
-            string value) => folderFilter = value;
+        public string ExtensionBlacklist() => extensionBlacklist;
+        public void ExtensionBlacklist(
+            string value) => extensionBlacklist = value;
 
-        public bool Negate() => negate;
-        public void Negate(
-            bool value) => negate = value;
+        public bool FilesOnly() => filesOnly;
+        public void FilesOnly(
+            bool value) => filesOnly = value;
 
-        public bool ExcludeHidden() => excludeHidden;
-        public void ExcludeHidden(
-            bool value) => excludeHidden = value;
+        public bool FoldersOnly() => foldersOnly;
+        public void FoldersOnly(
+            bool value) => foldersOnly = value;
 
         public long MinSize() => minSize;
         public void MinSize(
@@ -52,13 +52,13 @@ namespace FileScanning {
 
         public FilterCriteria Clone() {
             var copy = new FilterCriteria();
-            copy.NameFilter(NameFilter());
-            copy.IgnoreCase(IgnoreCase());
-            copy.MatchWholeName(MatchWholeName());
-            copy.ExtensionFilter(ExtensionFilter());
-            copy.FolderFilter(FolderFilter());
-            copy.Negate(Negate());
-            copy.ExcludeHidden(ExcludeHidden());
+            copy.Keyword(Keyword());
+            copy.RegexMode(RegexMode());
+            copy.MatchCase(MatchCase());
+            copy.ExtensionWhitelist(ExtensionWhitelist());
+            copy.ExtensionBlacklist(ExtensionBlacklist());
+            copy.FilesOnly(FilesOnly());
+            copy.FoldersOnly(FoldersOnly());
             copy.MinSize(MinSize());
             copy.MaxSize(MaxSize());
             return copy;

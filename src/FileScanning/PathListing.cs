@@ -104,13 +104,13 @@ namespace FileScanning
 
             // 正则预编译一次，不在循环里重复编译
             Regex regex = null;
-            if (criteria.IgnoreCase() && !string.IsNullOrWhiteSpace(criteria.NameFilter()))
+            if (criteria.RegexMode() && !string.IsNullOrWhiteSpace(criteria.Keyword()))
             {
                 try
                 {
                     RegexOptions options = RegexOptions.CultureInvariant | RegexOptions.Compiled;
-                    if (!criteria.MatchWholeName()) { options |= RegexOptions.IgnoreCase; }
-                    regex = new Regex(criteria.NameFilter(), options);
+                    if (!criteria.MatchCase()) { options |= RegexOptions.IgnoreCase; }
+                    regex = new Regex(criteria.Keyword(), options);
                 }
                 catch
                 {
@@ -118,18 +118,18 @@ namespace FileScanning
                 }
             }
 
-            HashSet<string> includeExtensions = ParseExtensionSet(criteria.ExtensionFilter());
-            HashSet<string> excludeExtensions = ParseExtensionSet(criteria.FolderFilter());
-            string search = criteria.NameFilter() == null ? string.Empty : criteria.NameFilter().Trim();
-            StringComparison comparison = criteria.MatchWholeName() ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
+            HashSet<string> includeExtensions = ParseExtensionSet(criteria.ExtensionWhitelist());
+            HashSet<string> excludeExtensions = ParseExtensionSet(criteria.ExtensionBlacklist());
+            string search = criteria.Keyword() == null ? string.Empty : criteria.Keyword().Trim();
+            StringComparison comparison = criteria.MatchCase() ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
 
             foreach (FileEntry entry in entries)
             {
                 token.ThrowIfCancellationRequested();
                 if (entry == null || !string.IsNullOrEmpty(entry.BasePath())) { continue; }
 
-                if (criteria.Negate() && entry.IsDirectory()) { continue; }           // 只看文件
-                if (criteria.ExcludeHidden() && !entry.IsDirectory()) { continue; }   // 只看文件夹
+                if (criteria.FilesOnly() && entry.IsDirectory()) { continue; }      // 只看文件
+                if (criteria.FoldersOnly() && !entry.IsDirectory()) { continue; }   // 只看文件夹
 
                 if (includeExtensions != null && !includeExtensions.Contains(NormalizeExtension(entry.Extension()))) { continue; }
                 if (excludeExtensions != null && excludeExtensions.Contains(NormalizeExtension(entry.Extension()))) { continue; }
@@ -244,9 +244,9 @@ namespace FileScanning
             if (entries == null) { return lines; }
             options = options ?? new ScanOptions();
 
-            HashSet<string> seen = new HashSet<string>(options.StopOnFirstMatch() ? StringComparer.OrdinalIgnoreCase : StringComparer.Ordinal);
-            string prefix = options.NamePattern() ?? string.Empty;
-            string suffix = options.OutputFolder() ?? string.Empty;
+            HashSet<string> seen = new HashSet<string>(options.IgnoreCaseForDuplicates() ? StringComparer.OrdinalIgnoreCase : StringComparer.Ordinal);
+            string prefix = options.Prefix() ?? string.Empty;
+            string suffix = options.Suffix() ?? string.Empty;
             string separator = options.Separator() ?? StringDecoding.StringDecoder.GetString37();
 
             foreach (FileEntry entry in entries)
@@ -254,18 +254,18 @@ namespace FileScanning
                 token.ThrowIfCancellationRequested();
                 if (entry == null || !string.IsNullOrEmpty(entry.BasePath())) { continue; }
 
-                string[] parts = new string[options.Filters().Count];
-                for (int i = 0; i < options.Filters().Count; i++)
+                string[] parts = new string[options.Fields().Count];
+                for (int i = 0; i < options.Fields().Count; i++)
                 {
-                    parts[i] = FormatField(entry, options.Filters()[i], options);
+                    parts[i] = FormatField(entry, options.Fields()[i], options);
                 }
 
                 string line = string.Join(separator, parts);
-                if (options.IncludeFiles()) { line = line.Trim('"'); }
-                if (options.IncludeDirectories()) { line = line.Trim(); }
+                if (options.StripQuotes()) { line = line.Trim('"'); }
+                if (options.TrimSpace()) { line = line.Trim(); }
                 line = prefix + line + suffix;
 
-                if (options.FollowSymlinks() && !seen.Add(line)) { continue; }
+                if (options.RemoveDuplicates() && !seen.Add(line)) { continue; }
                 lines.Add(line);
             }
             return lines;
@@ -279,7 +279,7 @@ namespace FileScanning
                 case OutputField.FileName: return entry.FileName();
                 case OutputField.NameWithoutExtension: return entry.NameWithoutExtension();
                 case OutputField.DirectoryName: return entry.DirectoryName();
-                case OutputField.RelativePath: return entry.GetRelativePath(options.SourceFolder());
+                case OutputField.RelativePath: return entry.GetRelativePath(options.RelativeBase());
                 case OutputField.RootName: return entry.RootName();
                 case OutputField.Size: return entry.Size().ToString(CultureInfo.InvariantCulture);
                 default: return entry.FullPath();

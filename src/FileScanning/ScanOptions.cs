@@ -2,71 +2,71 @@ using System.Collections.Generic;
 
 namespace FileScanning {
     public sealed class ScanOptions {
-        private List<OutputField> filters;
-        private bool includeFiles;
-        private bool includeDirectories;
-        private bool followSymlinks;
-        private bool stopOnFirstMatch;
-        private string sourceFolder;
-        private string namePattern;
-        private string outputFolder;
+        private List<OutputField> fields;
+        private bool stripQuotes;
+        private bool trimSpace;
+        private bool removeDuplicates;
+        private bool ignoreCaseForDuplicates;
+        private string relativeBase;
+        private string prefix;
+        private string suffix;
         private string separator;
 
-        public List<OutputField> Filters() => filters;
-        public void Filters(
-            List<OutputField> value) => filters = value;
+        public List<OutputField> Fields() => fields;
+        public void Fields(
+            List<OutputField> value) => fields = value;
 
-        public bool IncludeFiles() => includeFiles;
-        public void IncludeFiles(
-            bool value) => includeFiles = value;
+        public bool StripQuotes() => stripQuotes;
+        public void StripQuotes(
+            bool value) => stripQuotes = value;
 
-        public bool IncludeDirectories() => includeDirectories;
-        public void IncludeDirectories(
-            bool value) => includeDirectories = value;
+        public bool TrimSpace() => trimSpace;
+        public void TrimSpace(
+            bool value) => trimSpace = value;
 
-        public bool FollowSymlinks() => followSymlinks;
-        public void FollowSymlinks(
-            bool value) => followSymlinks = value;
+        public bool RemoveDuplicates() => removeDuplicates;
+        public void RemoveDuplicates(
+            bool value) => removeDuplicates = value;
 
-        public bool StopOnFirstMatch() => stopOnFirstMatch;
-        public void StopOnFirstMatch(
-            bool value) => stopOnFirstMatch = value;
+        public bool IgnoreCaseForDuplicates() => ignoreCaseForDuplicates;
+        public void IgnoreCaseForDuplicates(
+            bool value) => ignoreCaseForDuplicates = value;
 
-        public string SourceFolder() => sourceFolder;
-        public void SourceFolder(
-            string value) => sourceFolder = value;
+        public string RelativeBase() => relativeBase;
+        public void RelativeBase(
+            string value) => relativeBase = value;
 
-        public string NamePattern() => namePattern;
-        public void NamePattern(
-            string value) => namePattern = value;
+        public string Prefix() => prefix;
+        public void Prefix(
+            string value) => prefix = value;
 
-        public string OutputFolder() => outputFolder;
-        public void OutputFolder(
-            string value) => outputFolder = value;
+        public string Suffix() => suffix;
+        public void Suffix(
+            string value) => suffix = value;
 
         public string Separator() => separator;
         public void Separator(
             string value) => separator = value;
 
         public ScanOptions() {
-            Filters(new List<OutputField> { OutputField.FullPath });
-            IncludeFiles(true);
-            IncludeDirectories(true);
-            FollowSymlinks(true);
-            StopOnFirstMatch(true);
+            Fields(new List<OutputField> { OutputField.FullPath });
+            StripQuotes(true);
+            TrimSpace(true);
+            RemoveDuplicates(true);
+            IgnoreCaseForDuplicates(true);
             Separator(StringDecoding.StringDecoder.GetString37());
         }
 
         public ScanOptions Clone() {
             var copy = new ScanOptions();
-            copy.Filters(new List<OutputField>(Filters()));
-            copy.IncludeFiles(IncludeFiles());
-            copy.IncludeDirectories(IncludeDirectories());
-            copy.FollowSymlinks(FollowSymlinks());
-            copy.StopOnFirstMatch(StopOnFirstMatch());
-            copy.SourceFolder(SourceFolder());
-            copy.NamePattern(NamePattern());
-            copy.OutputFolder(OutputFolder());
+            copy.Fields(new List<OutputField>(Fields()));
+            copy.StripQuotes(StripQuotes());
+            copy.TrimSpace(TrimSpace());
+            copy.RemoveDuplicates(RemoveDuplicates());
+            copy.IgnoreCaseForDuplicates(IgnoreCaseForDuplicates());
+            copy.RelativeBase(RelativeBase());
+            copy.Prefix(Prefix());
+            copy.Suffix(Suffix());
             copy.Separator(Separator());
             return copy;
         }

@@ -28,12 +28,12 @@ namespace FileScanning {
 
                 var entries = new List<FileEntry> { FileEntry.FromPath(StringDecoding.StringDecoder.GetString189()), FileEntry.FromPath(StringDecoding.StringDecoder.GetString190()), FileEntry.FromPath(StringDecoding.StringDecoder.GetString191()) };
                 var nameCriteria = new FilterCriteria();
-                nameCriteria.NameFilter(StringDecoding.StringDecoder.GetString192());
+                nameCriteria.Keyword(StringDecoding.StringDecoder.GetString192());
                 var byName = PathListing.FilterPaths(entries, nameCriteria, CancellationToken.None);
                 check(StringDecoding.StringDecoder.GetString193(), byName.Count == 2, byName.Count.ToString());
 
                 var extensionCriteria = new FilterCriteria();
-                extensionCriteria.ExtensionFilter(StringDecoding.StringDecoder.GetString194());
+                extensionCriteria.ExtensionWhitelist(StringDecoding.StringDecoder.GetString194());
                 var byExtension = PathListing.FilterPaths(entries, extensionCriteria, CancellationToken.None);
                 check(StringDecoding.StringDecoder.GetString195(), byExtension.Count == 1 && byExtension[0].FileName() == StringDecoding.StringDecoder.GetString196(), byExtension.Count.ToString());
 
@@ -43,8 +43,8 @@ namespace FileScanning {
                 check(StringDecoding.StringDecoder.GetString199(), defaultLines.Count == 2, defaultLines.Count.ToString());
 
                 var customOptions = new ScanOptions();
-                customOptions.Filters().Clear();
-                customOptions.Filters().Add(OutputField.FileName);
+                customOptions.Fields().Clear();
+                customOptions.Fields().Add(OutputField.FileName);
                 var customLines = PathListing.FormatPaths(entries, customOptions, CancellationToken.None);
                 check(StringDecoding.StringDecoder.GetString200(), customLines.Count == 3 && customLines[0] == StringDecoding.StringDecoder.GetString201(), String.Join(StringDecoding.StringDecoder.GetString202(), customLines));
 

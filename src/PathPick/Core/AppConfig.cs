@@ -57,21 +57,21 @@ namespace PathPick.Core
             return config ?? new AppConfig();
         }
 
-        // 按 PathListing.FilterPaths 读 FilterCriteria 的方式填（j.cs 的名字与用途不一致，以 PathListing 为准）。
+        // 交给 PathListing.FilterPaths 的筛选条件。
         public FilterCriteria ToFilterSpec()
         {
             var criteria = new FilterCriteria();
-            criteria.NameFilter(Keyword);
-            criteria.IgnoreCase(RegexMode);          // 开启正则
-            criteria.MatchWholeName(MatchCase);      // 区分大小写
-            criteria.ExtensionFilter(ExtensionWhitelist);
-            criteria.FolderFilter(ExtensionBlacklist);
-            criteria.Negate(FilesOnly);              // 只要文件
-            criteria.ExcludeHidden(FoldersOnly);     // 只要文件夹
+            criteria.Keyword(Keyword);
+            criteria.RegexMode(RegexMode);
+            criteria.MatchCase(MatchCase);
+            criteria.ExtensionWhitelist(ExtensionWhitelist);
+            criteria.ExtensionBlacklist(ExtensionBlacklist);
+            criteria.FilesOnly(FilesOnly);
+            criteria.FoldersOnly(FoldersOnly);
             return criteria;
         }
 
-        // 按 PathListing.FormatPaths 读 ScanOptions 的方式填；字段顺序同窗口里的勾选顺序。
+        // 交给 PathListing.FormatPaths 的输出选项；字段顺序同窗口里的勾选顺序。
         public ScanOptions ToOutputSpec()
         {
             var fields = new List<OutputField>();
@@ -82,14 +82,14 @@ namespace PathPick.Core
             if (OutRelative) fields.Add(OutputField.RelativePath);
 
             var options = new ScanOptions();
-            options.Filters(fields);
-            options.IncludeFiles(StripQuotes);
-            options.IncludeDirectories(TrimSpace);
-            options.FollowSymlinks(RemoveDuplicates);
-            options.StopOnFirstMatch(IgnoreCaseForDuplicates);
-            options.SourceFolder(RelativeBase);
-            options.NamePattern(Prefix);
-            options.OutputFolder(Suffix);
+            options.Fields(fields);
+            options.StripQuotes(StripQuotes);
+            options.TrimSpace(TrimSpace);
+            options.RemoveDuplicates(RemoveDuplicates);
+            options.IgnoreCaseForDuplicates(IgnoreCaseForDuplicates);
+            options.RelativeBase(RelativeBase);
+            options.Prefix(Prefix);
+            options.Suffix(Suffix);
             options.Separator(Separator);
             return options;
         }
