@@ -126,9 +126,9 @@ namespace PathPick
         {
             try
             {
-                string prev = System.IO.Path.Combine(System.IO.Path.GetTempPath(),
+                string dataDir = System.IO.Path.Combine(System.IO.Path.GetTempPath(),
                     "PathPick_shot_" + Guid.NewGuid().ToString("N").Substring(0, 8));
-                Environment.SetEnvironmentVariable("PATHPICK_DATA_DIR", prev);
+                Environment.SetEnvironmentVariable("PATHPICK_DATA_DIR", dataDir);
                 var config = ConfigStore.LoadConfig();
                 Lang.Initialize(config.Language);
                 var w = new ActivateWindow(config);
@@ -174,9 +174,9 @@ namespace PathPick
         /// </summary>
         private static int RunUiCheck()
         {
-            string prevData = System.IO.Path.Combine(System.IO.Path.GetTempPath(),
+            string dataDir = System.IO.Path.Combine(System.IO.Path.GetTempPath(),
                 "PathPick_uicheck_" + Guid.NewGuid().ToString("N").Substring(0, 8));
-            Environment.SetEnvironmentVariable("PATHPICK_DATA_DIR", prevData);
+            Environment.SetEnvironmentVariable("PATHPICK_DATA_DIR", dataDir);
 
             var results = new System.Collections.Generic.List<string>();
             int failures = 0;
@@ -224,7 +224,7 @@ namespace PathPick
             Console.WriteLine("=== PathPick WPF uicheck ===");
             Console.WriteLine();
             foreach (var r in results) Console.WriteLine(r);
-            try { System.IO.Directory.Delete(prevData, recursive: true); } catch { }
+            try { System.IO.Directory.Delete(dataDir, recursive: true); } catch { }
             return failures == 0 ? 0 : 1;
         }
 

@@ -39,7 +39,7 @@ namespace PathPick.UI
 
             StatusDetail.Text = active
                 ? s.GetMessage() + " · " + Lang.F("Act_KeyLine", MaskKey(_config.LicenseKey))
-                : Lang.F("Act_InactiveDetail", 50);
+                : Lang.F("Act_InactiveDetail", LicenseService.MaxUnlicensedDays);
             StatusDetail.ToolTip = StatusDetail.Text;
 
             DeactivateButton.Visibility = active || !string.IsNullOrWhiteSpace(_config.LicenseKey)

@@ -441,10 +441,9 @@ public partial class MainWindow
         ResultList.ItemsSource = null;
         ResultList.ItemsSource = _lines;
 
-        var countLabel = _hiddenByLicense > 0
+        ResultCount.Text = _hiddenByLicense > 0
             ? Lang.F("Result_Rows", _lines.Count.ToString(CultureInfo.CurrentCulture) + " / " + total.ToString(CultureInfo.CurrentCulture))
             : Lang.F("Result_Rows", _lines.Count.ToString(CultureInfo.CurrentCulture));
-        ResultCount.Text = countLabel;
         UpdateEmptyStates();
 
         bool has = _lines.Count > 0;
@@ -453,7 +452,7 @@ public partial class MainWindow
 
         FreeNotePanel.Visibility = _hiddenByLicense > 0 ? Visibility.Visible : Visibility.Collapsed;
         if (_hiddenByLicense > 0)
-            FreeNoteText.Text = Lang.F("Free_Note", 50) + " " + Lang.F("Free_NoteMore", _hiddenByLicense);
+            FreeNoteText.Text = Lang.F("Free_Note", LicenseService.MaxUnlicensedDays) + " " + Lang.F("Free_NoteMore", _hiddenByLicense);
 
         if (_source.Count == 0) SetStatus(Lang.Get("Status_Ready"));
         else if (_lines.Count == 0) SetStatus(Lang.Get("Status_Empty"));
@@ -532,7 +531,7 @@ public partial class MainWindow
         if (dlg.ShowDialog() == true && dlg.LanguageChanged)
         {
             var w = new MainWindow(_config);
-            ((App)Application.Current).MainWindow = w;
+            Application.Current.MainWindow = w;
             w.Show();
             Close();
             return;
@@ -567,7 +566,7 @@ public partial class MainWindow
     {
         _license = LicenseService.GetLicenseStatus(_config);
         if (_license.IsUsable()) return true;
-        if (MessageBox.Show(this, Lang.F("Free_Blocked", 50),
+        if (MessageBox.Show(this, Lang.F("Free_Blocked", LicenseService.MaxUnlicensedDays),
                 Lang.Get("Free_Title"), MessageBoxButton.YesNo, MessageBoxImage.Information) == MessageBoxResult.Yes)
             OnLicenseClick(this, new RoutedEventArgs());
         return false;
