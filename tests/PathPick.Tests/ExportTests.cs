@@ -27,7 +27,7 @@ namespace PathPick.Tests
             return path;
         }
 
-        // Job 7: each format that OnExport offers, written and read back.
+        // Each format that OnExport offers, written and read back.
         [Fact]
         public void EachFormatExportsTheLines()
         {

@@ -12,7 +12,7 @@ namespace PathPick.Tests
     {
         private const string WellFormedKey = "abcd-efgh-jkmn-pqrs-tuvw";
 
-        // Job 8: the first start is a 7-day trial with every row.
+        // The first start is a 7-day trial with every row.
         [Fact]
         public void FreshStartIsAUsableTrial()
         {
@@ -58,7 +58,7 @@ namespace PathPick.Tests
             Assert.Equal(Lang.F("Lic_Unverified", LicenseService.LicenseGraceDays), expired.GetMessage());
         }
 
-        // Job 9: the licence window against the stand-in licence server, which refuses every key.
+        // The licence window against the stand-in licence server, which refuses every key.
         [Fact]
         public void ActivationIsRefusedByTheServer()
         {

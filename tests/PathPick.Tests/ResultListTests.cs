@@ -22,7 +22,7 @@ namespace PathPick.Tests
 
         private static FileEntry Folder(string path) => FileEntry.FromPathAndKind(path, true);
 
-        // Job 3: pasted or dropped text.
+        // Pasted or dropped text.
         [Fact]
         public void PathTextGivesExactlyItsPaths()
         {
@@ -42,7 +42,7 @@ namespace PathPick.Tests
             Assert.Equal(new[] { @"C:\Music\Tom Waits\song.mp3", @"C:\My Files\a.txt" }, found.Select(e => e.FullPath()));
         }
 
-        // Job 5: the result list from the window's settings.
+        // The result list from the window's settings.
         [Fact]
         public void ResultListFromSettings()
         {

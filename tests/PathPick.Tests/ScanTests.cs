@@ -45,7 +45,7 @@ namespace PathPick.Tests
 
         private string Name(FileEntry e) => e.FullPath().Substring(_root.Length + 1);
 
-        // Job 2: a dropped folder with the default settings.
+        // A dropped folder with the default settings.
         [Fact]
         public void FolderScanListsEveryFile()
         {

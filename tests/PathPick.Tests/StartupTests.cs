@@ -7,7 +7,7 @@ namespace PathPick.Tests
 {
     public class StartupTests
     {
-        // Job 1: App.OnStartup with --lang:de — normalized, saved, read back, and Lang answers in it.
+        // App.OnStartup with --lang:de — normalized, saved, read back, and Lang answers in it.
         [Fact]
         public void LanguageFromStartIsSavedAndUsed()
         {
@@ -44,7 +44,7 @@ namespace PathPick.Tests
             Assert.True(config.IncludeSubdirectories);
         }
 
-        // Job 12: --demo runs SelfTest.Run; 0 means every check passed.
+        // --demo runs SelfTest.Run; 0 means every check passed.
         [Fact]
         public void SelfTestPasses()
         {

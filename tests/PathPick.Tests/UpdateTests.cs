@@ -17,7 +17,7 @@ namespace PathPick.Tests
         private static string Product(string version) =>
             "{\"apps\":{\"pathpick\":{\"version\":\"" + version + "\",\"page\":\"http://127.0.0.1/pathpick\",\"notes\":\"http://127.0.0.1/notes\"}}}";
 
-        // Job 11: the update check at start and from Settings.
+        // The update check at start and from Settings.
         [Fact]
         public void NewerVersionIsOffered()
         {
