@@ -335,7 +335,7 @@ public partial class MainWindow
                     SetStatus(Lang.F("Status_Done", count, 0) + (truncated ? " · " + Lang.Get("Status_Truncated") : string.Empty));
                 Recompute();
             });
-        }, cts.Token);
+        });
     }
 
     private void OnCancel(object sender, RoutedEventArgs e)
